@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Plugin.Extensions;
 using Resto.Front.Api;
 using Serilog;
-using Serilog.Events;
 using Xunit;
 
 namespace Plugin.Tests
