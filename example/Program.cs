@@ -60,7 +60,8 @@ internal sealed class HostOperations : IOperationService
     // The host object at that argument, or null when it is not given.
     private HostObject Named(int index)
     {
-        return index < _args.Length ? new HostObject(_args[index], Argument(3), Argument(4)) : null;
+        var name = Argument(index);
+        return name == null ? null : new HostObject(name, Argument(3), Argument(4));
     }
 
     private string Argument(int index)
