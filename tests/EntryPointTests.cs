@@ -82,6 +82,8 @@ namespace Plugin.Tests
                 logger.Information("i");
                 logger.Warning(error, "w");
                 logger.Debug(error, "d");
+                logger.Fatal(error, "f1");
+                logger.Fatal("f2");
             }
 
             Assert.Equal(new[]
@@ -90,7 +92,9 @@ namespace Plugin.Tests
                 ("ERROR", "e2", null),
                 ("INFO", "i", null),
                 ("WARN", "w", null),
-                ("WARN", "d", null)
+                ("WARN", "d", null),
+                ("ERROR(exception)", "f1", error),
+                ("ERROR", "f2", null)
             }, host.Lines);
         }
     }
